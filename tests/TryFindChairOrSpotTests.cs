@@ -23,8 +23,7 @@ public class TryFindChairOrSpotTests
     [InlineData("#.C", 1f, "(2, 0, 0)")]
     public void EatsOnItsOwnCellOnlyWithNoSafeSeatInReach(string row, float radius, string expected)
     {
-        var map = new Map(row);
-        Assert.Equal(expected, Eat(map.pawn, new Thing { def = Food(radius) }));
+        Assert.Equal(expected, Eat(new Map(row).pawn, new Thing { def = Food(radius) }));
     }
 
     [Fact]

@@ -1,13 +1,32 @@
 // Stands in for the parts of the game that the mod calls, on a map built from rows of text; it is not the game.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using RimWorld;
 using Verse;
 using Verse.AI;
 
 namespace Verse
 {
+    public static class Root
+    {
+        public static void Main(string[] args)
+        {
+            foreach (string dll in Directory.GetFiles("Assemblies", "*.dll"))
+            {
+                foreach (Type type in Assembly.LoadFrom(dll).GetTypes().Where(t => t.IsSubclassOf(typeof(Mod))))
+                {
+                    Activator.CreateInstance(type, new ModContentPack());
+                }
+            }
+            var map = new Map(File.ReadAllLines(args[0]));
+            var food = new Thing { def = new ThingDef { ingestible = new IngestibleProperties { chairSearchRadius = float.Parse(args[1]) } } };
+            Console.WriteLine(Toils_Ingest.TryFindChairOrSpot(map.pawn, food, out IntVec3 cell) ? "Eats at " + cell : "The pawn found no place.");
+        }
+    }
+
     public class ModContentPack { }
     public abstract class Mod { protected Mod(ModContentPack content) { } }
     public class Thing { public ThingDef def; public IntVec3 Position; public Map Map; }
