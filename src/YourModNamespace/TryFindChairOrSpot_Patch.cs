@@ -85,8 +85,7 @@ namespace YourModNamespace
                     !here.IsForbidden(pawn) &&
                     ReservationUtility.CanReserveSittableOrSpot(pawn, here, false))
                 {
-                    Danger danger = here.GetDangerFor(pawn, pawn.Map);
-                    if (danger == Danger.None)
+                    if (here.GetDangerFor(pawn, pawn.Map) == Danger.None)
                     {
                         useCurrentCell = true;
                     }
