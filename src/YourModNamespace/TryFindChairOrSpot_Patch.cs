@@ -39,7 +39,7 @@ namespace YourModNamespace
                 }
             }
 
-            // 1) Check sittable/spot as vanilla does – first priority.
+            // Check sittable/spot as vanilla does – first priority.
             if (chairSearchRadius > 0f)
             {
                 // Only the existence of a seat matters here. The found thing is discarded and
@@ -72,8 +72,8 @@ namespace YourModNamespace
                 }
             }
 
-            // 2) No suitable sittable/spot found.
-            //    If the pawn's current cell is safe for ingesting, just use it (standing still).
+            // No suitable sittable/spot found.
+            // If the pawn's current cell is safe for ingesting, just use it (standing still).
             IntVec3 here = pawn.Position;
             bool useCurrentCell = false;
 
